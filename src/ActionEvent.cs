@@ -33,7 +33,7 @@ namespace Fenvolix.IDAnalytics
 
 		protected override string ToJSON(string contents = "")
 		{
-			var c = string.Format(",\"type\":\"ac\",\"action\":\"{0}\",\"label\":\"{1}\",\"value\":{2},\"referrer\":\"null\"", m_action, m_label, m_value);
+			var c = string.Format(",\"type\":\"ac\",\"action\":\"{0}\",\"label\":\"{1}\",\"value\":{2},\"referrer\":\"{3}\"", m_action, m_label, m_value, m_referrer);
 			return base.ToJSON(c);
 		}
 

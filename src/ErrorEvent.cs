@@ -38,7 +38,7 @@ namespace Fenvolix.IDAnalytics
 
 		protected override string ToJSON(string contents = "")
 		{
-			var c = string.Format(",\"type\":\"sv\",\"screenId\":\"Generic_Error\",\"errors\":[{{\"msg\":\"{0}\",\"type\":\"{1}\",\"trace\":\"{2}\"}}]", m_message, m_type, m_stackTrace);
+			var c = string.Format(",\"type\":\"sv\",\"screenId\":\"Generic_Error\",\"errors\":[{{\"msg\":\"{0}\",\"type\":\"{1}\",\"trace\":\"{2}\"}}]", m_message, m_type, m_stackTrace).Replace("\n", "\\n");
 			return base.ToJSON(c);
 		}
 
