@@ -2,6 +2,7 @@ namespace Fenvolix.IDAnalytics.Tests
 {
 	using System;
 	using System.Collections.Generic;
+	using System.Globalization;
 	using System.IO;
 	using System.Linq;
 	using System.Reflection;
@@ -121,13 +122,22 @@ namespace Fenvolix.IDAnalytics.Tests
 			Application.isMobilePlatform = true;
 			Input.location.isEnabledByUser = true;
 			Input.location.lastData = new LocationInfo { longitude = 13.5f, latitude = 52.25f };
-			using (var collector = new Collector(m_url))
+			var culture = CultureInfo.CurrentCulture;
+			CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+			try
 			{
-				Analytics.Log(new StopEvent(true));
-				MonoBehaviour.RunFrame(1f);
-				var loc = Pushed(collector).GetProperty("loc");
-				Assert.Equal(13.5, loc.GetProperty("lon").GetDouble());
-				Assert.Equal(52.25, loc.GetProperty("lat").GetDouble());
+				using (var collector = new Collector(m_url))
+				{
+					Analytics.Log(new StopEvent(true));
+					MonoBehaviour.RunFrame(1f);
+					var loc = Pushed(collector).GetProperty("loc");
+					Assert.Equal(13.5, loc.GetProperty("lon").GetDouble());
+					Assert.Equal(52.25, loc.GetProperty("lat").GetDouble());
+				}
+			}
+			finally
+			{
+				CultureInfo.CurrentCulture = culture;
 			}
 		}
 
