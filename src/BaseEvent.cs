@@ -1,9 +1,5 @@
 namespace Fenvolix.IDAnalytics
 {
-	using System.Net.NetworkInformation;
-	using System.Security.Cryptography;
-	using UnityEngine;
-
 	/// <summary>
 	/// Events are stored as "TypeName:field\tfield...\n" and rebuilt through the array
 	/// constructors. Field order in ToArchive must match the indexes each constructor reads.

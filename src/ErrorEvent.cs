@@ -1,7 +1,5 @@
 namespace Fenvolix.IDAnalytics
 {
-	using UnityEngine;
-
 	public class ErrorEvent : BaseEvent
 	{
 		public enum Level
