@@ -57,8 +57,7 @@ namespace Fenvolix.IDAnalytics
 			}
 			else
 			{
-				var result = value.Replace(' ', '_').Replace('"', '`').Replace(':', '-').Replace("\t", "    ");
-				return result;
+				return value.Replace(' ', '_').Replace('"', '`').Replace(':', '-').Replace("\t", "    ");
 			}
 		}
 	}
