@@ -13,7 +13,7 @@ namespace Fenvolix.IDAnalytics.Tests
 	using Xunit;
 
 	/// <summary>
-	/// The jobs, through Analytics as a game calls it. Analytics keeps its state in statics, so these run in
+	/// Each feature, through Analytics as a game calls it. Analytics keeps its state in statics, so these run in
 	/// order, each as a fresh run.
 	/// </summary>
 	public class AnalyticsTests

@@ -6,7 +6,7 @@ namespace Fenvolix.IDAnalytics.Tests
 	using Xunit;
 
 	/// <summary>
-	/// The rules the jobs rest on: the archive line format and each event's JSON.
+	/// The rules the features rest on: the archive line format and each event's JSON.
 	/// </summary>
 	public class EventTests
 	{
